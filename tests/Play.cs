@@ -17,7 +17,7 @@ static class Play {
 		boot(strStg);
 	}
 
-	/// <summary>Saves a chapter under way: the talks, background 12, items 1-19 and some people.</summary>
+	/// <summary>Saves a chapter under way: the talks, background 12, items 1-19 but 16 (no chapter grants it) and some people.</summary>
 	public static void save(params int[] iSaveTalks) {
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("Start", 1);
@@ -26,7 +26,9 @@ static class Play {
 			PlayerPrefs.SetInt("Talk" + i, i);
 		}
 		for (int i = 1; i <= 19; i++) {
-			PlayerPrefs.SetInt("HaveItem" + i, i);
+			if (i != 16) {
+				PlayerPrefs.SetInt("HaveItem" + i, i);
+			}
 		}
 		foreach (int i in new int[] { 1, 3, 5, 9, 10 }) {
 			PlayerPrefs.SetInt("HaveChara" + i, i);

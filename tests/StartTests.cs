@@ -37,8 +37,8 @@ public class StartTests {
 		Assert.Equal(253, Play.talk());
 		Assert.True(Play.on(GameObject.Find("Bg12(Clone)"), "bg_saiban5"));
 		List<string> listItem = Play.field<List<string>>("listItem");
-		Assert.Equal(19, listItem.Count);
-		Assert.Equal(19, new HashSet<string>(listItem).Count);
+		Assert.Equal(18, listItem.Count);
+		Assert.Equal(18, new HashSet<string>(listItem).Count);
 		Assert.Equal(new List<string> { "Chara1", "Chara3", "Chara5", "Chara9", "Chara10" }, Play.field<List<string>>("listChara"));
 		Assert.Equal(0.45f, Play.power());
 		Assert.Equal(0.45f, Play.hidden());
