@@ -78,12 +78,15 @@ public abstract class StgBase : MonoBehaviour {
 	protected UILabel uilWrongModeTitle;
 	protected bool bTriggerPoint;
 
+	private GameObject goFileButton;
+
 	//listItem holds at most 24 (ctrlGetItem), so no saved number is higher.
 	private const int iMaxFileNum = 24;
 
 	protected virtual void Start() {
 		iFirstStartFlg = PlayerPrefs.HasKey("Start") ? 1 : 0;
 		PPManager.instance.setPP("Start", 1);
+		goFileButton = GameObject.Find("FileButton");
 		setLoadText();
 		if (iFirstStartFlg == 1) {
 			for (int i = 1; i <= iMaxFileNum; i++) {
@@ -355,7 +358,7 @@ public abstract class StgBase : MonoBehaviour {
 	}
 
 	private void setButtonColor(Color32 color, bool bTap) {
-		foreach (GameObject go in new GameObject[] { GameObject.Find("FileButton"), GC_GameManager.goThinkButton }) {
+		foreach (GameObject go in new GameObject[] { goFileButton, GC_GameManager.goThinkButton }) {
 			go.GetComponent<UISprite>().color = color;
 			go.GetComponent<BoxCollider>().enabled = bTap;
 		}
@@ -363,7 +366,7 @@ public abstract class StgBase : MonoBehaviour {
 
 	protected void setAllNotActive(bool bNotActive) {
 		GC_GameManager.C_TalkObj.goParrent.SetActive(!bNotActive);
-		GameObject.Find("FileButton").SetActive(!bNotActive);
+		goFileButton.SetActive(!bNotActive);
 		GC_GameManager.goThinkButton.SetActive(!bNotActive);
 		GC_GameManager.goPowerGauge.SetActive(!bNotActive);
 		GC_GameManager.goPowerGaugeHide.SetActive(!bNotActive);
@@ -490,14 +493,15 @@ public abstract class StgBase : MonoBehaviour {
 		if (!chkTap(strName + "icon(Clone)")) {
 			return;
 		}
+		bZmItemSelect = true;
+		bItemSelect = !bPersonMenuActive;
+		bCharaSelect = bPersonMenuActive;
 		if (bPersonMenuActive) {
 			strCharaSelectNum = strName;
-			bCharaSelect = true;
 			goCharaBoxSelect = GameObject.Find("CharaBoxSelect");
 			goCharaBoxSelect.GetComponent<UISprite>().enabled = true;
 		} else {
 			strItemSelectNum = strName;
-			bItemSelect = true;
 			goItemBoxSelect = GameObject.Find("ItemBoxSelect");
 			goItemBoxSelect.GetComponent<UISprite>().enabled = true;
 		}
@@ -515,13 +519,16 @@ public abstract class StgBase : MonoBehaviour {
 		}
 	}
 
+	/// <summary>Presents what the open zoom shows; the zoom closes first, as the chapters clear the selection.</summary>
 	public void onClickUse() {
-		if (!chkTap("UseButton")) {
+		if (!chkTap("UseButton") || !bZmItemSelect) {
 			return;
 		}
+		string strItem = strItemSelectNum;
+		destroyZmItem();
 		if (bItemSelect) {
-			setUseItemCharaAction(strItemSelectNum, strCharaNumTmp);
-		} else if (bCharaSelect) {
+			setUseItemCharaAction(strItem, strCharaNumTmp);
+		} else {
 			setUseCharaItemAction(strCharaSelectNum, strCharaNumTmp);
 		}
 	}
