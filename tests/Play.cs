@@ -52,6 +52,12 @@ static class Play {
 		}
 	}
 
+	public static void tapUntilSceneLoad() {
+		for (int i = 0; i < 20 && Engine.strLoadScene == null; i++) {
+			tap("onClickTalk");
+		}
+	}
+
 	/// <summary>The talk shown: the tables' placeholder text starts with the talk number.</summary>
 	public static int talk() {
 		return int.Parse(GC_GameManager.C_TalkObj.uilTalkCharaText.text.Split(' ')[0]);

@@ -72,9 +72,7 @@ public class TalkTests {
 		PlayerPrefs.SetInt("ChallengeStgNum", 7);
 		PlayerPrefs.SetInt("ClearStgNum", 9);
 		Play.boot("Stg7");
-		for (int i = 0; i < 20 && Engine.strLoadScene == null; i++) {
-			Play.tap("onClickTalk");
-		}
+		Play.tapUntilSceneLoad();
 		Assert.Equal("Stg8", Engine.strLoadScene);
 		Assert.Equal(9, PlayerPrefs.GetInt("ClearStgNum"));
 		Assert.Equal(8, PlayerPrefs.GetInt("ChallengeStgNum"));
@@ -83,9 +81,7 @@ public class TalkTests {
 		Play.save(444);
 		PlayerPrefs.SetInt("ChallengeStgNum", 4);
 		Play.boot("Stg4");
-		for (int i = 0; i < 20 && Engine.strLoadScene == null; i++) {
-			Play.tap("onClickTalk");
-		}
+		Play.tapUntilSceneLoad();
 		Assert.Equal("Stg5", Engine.strLoadScene);
 		Assert.Equal(4, PlayerPrefs.GetInt("ClearStgNum"));
 	}
