@@ -97,28 +97,29 @@ public abstract class StgBase : MonoBehaviour {
 					listChara.Add("Chara" + i);
 				}
 			}
-			GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount = PPManager.instance.getPPPower();
-			GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount = PPManager.instance.getPPPower();
+			float fPower = PPManager.instance.getPPPower();
+			GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount = fPower;
+			GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount = fPower;
 		}
 		StartStg();
 	}
 
 	private void setLoadText() {
 		string[] strLines = Resources.Load<TextAsset>(GetType().Name + "LoadText").text.Split('\n');
-		List<string[]> listRow = new List<string[]>();
+		Dictionary<int, string[]> dicRow = new Dictionary<int, string[]>();
 		int iMax = 0;
 		foreach (string strLine in strLines) {
 			string[] strCells = strLine.TrimEnd('\r').Split(',');
 			int iNum;
 			if (strCells.Length == 7 && int.TryParse(strCells[0], out iNum)) {
-				listRow.Add(strCells);
+				dicRow[iNum] = strCells;
 				iMax = System.Math.Max(iMax, iNum);
 			}
 		}
 		strStgLoadText = new string[iMax + 1, 7];
-		foreach (string[] strCells in listRow) {
+		foreach (KeyValuePair<int, string[]> kv in dicRow) {
 			for (int i = 0; i < 7; i++) {
-				strStgLoadText[int.Parse(strCells[0]), i] = strCells[i];
+				strStgLoadText[kv.Key, i] = kv.Value[i];
 			}
 		}
 	}
