@@ -254,7 +254,7 @@ public abstract class StgBase : MonoBehaviour {
 	private void setWrongMode() {
 		setMiddleObj("WrongModeBg", ref goWrongModeBg);
 		goWrongModeTap = goWrongModeBg.transform.FindChild("WrongModeTap").gameObject;
-		uilWrongModeTitle = goWrongModeBg.transform.FindChild("WrongModeTitle").GetComponent<UILabel>();
+		setWrongUseObj();
 		bTriggerPoint = false;
 	}
 
