@@ -61,6 +61,7 @@ public static class Program {
 			add(strName, goTalk, typeof(UILabel));
 		}
 		add("GameManager", null, typeof(GC_GameManager), typeof(AudioManager));
+		AppManager.instance.iChallengeStgNum = int.Parse(strStg.Substring("Stg".Length));
 		return add(strStg, null, Type.GetType(strStg + ", Game"));
 	}
 

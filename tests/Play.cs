@@ -36,7 +36,6 @@ static class Play {
 	}
 
 	public static void boot(string strStg) {
-		AppManager.instance = new AppManager();
 		goStg = Program.buildScene(strStg);
 		Engine.run();
 	}

@@ -6,7 +6,6 @@ public class StartTests {
 	[Fact]
 	public void freshStartGrantsTheFileSavesAndTalksAfterTheWait() {
 		PlayerPrefs.DeleteAll();
-		AppManager.instance = new AppManager();
 		Play.goStg = Program.buildScene("Stg4");
 		Engine.run(6.9f);
 		Assert.False(GC_GameManager.C_TalkObj.goParrent.activeSelf);

@@ -68,21 +68,17 @@ public class TalkTests {
 
 	[Fact]
 	public void theLastRowEndsTheChapterAndAsksForTheNextScene() {
-		Play.save(818);
-		PlayerPrefs.SetInt("ChallengeStgNum", 7);
-		PlayerPrefs.SetInt("ClearStgNum", 9);
-		Play.boot("Stg7");
+		Play.start("Stg7", 818);
 		Play.tapUntilSceneLoad();
 		Assert.Equal("Stg8", Engine.strLoadScene);
-		Assert.Equal(9, PlayerPrefs.GetInt("ClearStgNum"));
+		Assert.Equal(7, PlayerPrefs.GetInt("ClearStgNum"));
 		Assert.Equal(8, PlayerPrefs.GetInt("ChallengeStgNum"));
 		Assert.False(PlayerPrefs.HasKey("Start"));
 
-		Play.save(444);
-		PlayerPrefs.SetInt("ChallengeStgNum", 4);
-		Play.boot("Stg4");
+		Play.start("Stg4", 444);
 		Play.tapUntilSceneLoad();
 		Assert.Equal("Stg5", Engine.strLoadScene);
 		Assert.Equal(4, PlayerPrefs.GetInt("ClearStgNum"));
+		Assert.Equal(5, PlayerPrefs.GetInt("ChallengeStgNum"));
 	}
 }
