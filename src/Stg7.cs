@@ -718,6 +718,7 @@ public class Stg7 : StgBase {
 		switch (strSaveFlg) {
 		case "1":
 			PPManager.instance.setPPTalk(iTalkNum);
+			PPManager.instance.setPPBg(iNowBg);
 			float fPower = GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount;
 			// The hidden gauge value is rounded to two decimals before it is saved. For example,
 			// 0.6549 is saved as 0.65.

@@ -79,6 +79,8 @@ public abstract class StgBase : MonoBehaviour {
 	protected bool bTriggerPoint;
 
 	private GameObject goFileButton;
+	//A resume replays its saved talk before loadBg: saving it again would store the chapter's first background.
+	private bool bStartingStg;
 
 	//listItem holds at most 24 (ctrlGetItem), so no saved number is higher.
 	private const int iMaxFileNum = 24;
@@ -101,7 +103,9 @@ public abstract class StgBase : MonoBehaviour {
 			GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount = fPower;
 			GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount = fPower;
 		}
+		bStartingStg = true;
 		StartStg();
+		bStartingStg = false;
 	}
 
 	private void setLoadText() {
@@ -151,7 +155,7 @@ public abstract class StgBase : MonoBehaviour {
 		if (bGray) {
 			setButtonColorGray();
 		}
-		if (bSave) {
+		if (bSave && !bStartingStg) {
 			setTalkSave(strStgLoadText[iTalkNum, 5], iTalkNum);
 		}
 

@@ -41,6 +41,18 @@ public class StartTests {
 		Assert.Equal(new List<string> { "Chara1", "Chara3", "Chara5", "Chara9", "Chara10" }, Play.field<List<string>>("listChara"));
 		Assert.Equal(0.45f, Play.power());
 		Assert.Equal(0.45f, Play.hidden());
+
+		Play.start("Stg7", 691);
+		Play.taps(10);
+		Play.openFile();
+		Play.tap("onClickPerson");
+		Play.tap("onClickIcon", "Chara10");
+		Play.tap("onClickUse");
+		Assert.Equal(818, Play.talk());
+		Assert.Equal(1, PlayerPrefs.GetInt("Bg"));
+		Play.boot("Stg7");
+		Assert.Equal(818, Play.talk());
+		Assert.True(Play.shown("Bg01(Clone)"));
 	}
 
 	[Fact]
