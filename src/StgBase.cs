@@ -199,9 +199,6 @@ public abstract class StgBase : MonoBehaviour {
 			setMiddleObj("GameOver");
 			return;
 		}
-		setEndCommonOption(iTalkNum);
-		setEndTalkOption(new string[] { iTalkNum.ToString() });
-
 		UISprite uisHide = GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>();
 		uisHide.fillAmount += fDownPower;
 		GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount = uisHide.fillAmount;
@@ -210,6 +207,8 @@ public abstract class StgBase : MonoBehaviour {
 			setGameOver("1");
 			return;
 		}
+		setEndCommonOption(iTalkNum);
+		setEndTalkOption(new string[] { iTalkNum.ToString() });
 		chkAddPlacePanel();
 		resetFileButtonColor();
 	}

@@ -64,6 +64,16 @@ public class TalkTests {
 		Assert.False(GC_GameManager.C_TalkObj.goParrent.activeSelf);
 		Play.tap("onClickFile");
 		Assert.False(Play.shown("File(Clone)"));
+
+		Play.save(680);
+		PlayerPrefs.SetFloat("Power", 0.2f);
+		Play.boot("Stg7");
+		Play.tap("onClickTalk");
+		Play.tap("onClickAnswer", "1");
+		Play.taps(2);
+		Assert.Equal(1022, Play.talk());
+		Play.tap("onClickTalk");
+		Assert.True(Play.shown("GameOver(Clone)"));
 	}
 
 	[Fact]
