@@ -42,6 +42,7 @@ public static class Program {
 		add("PowerGaugeHide", null, typeof(UISprite));
 		add("AdPanel", null, typeof(UISprite));
 		add("FileButton", null, typeof(UISprite), typeof(BoxCollider));
+		add("FileSelectMessage", null, typeof(UISprite), typeof(TweenAlpha));
 		add("ThinkButton", null, typeof(UISprite), typeof(BoxCollider));
 		add("ThinkTitleText", null, typeof(UILabel));
 		add("BatuButton", null, typeof(UISprite), typeof(BoxCollider));

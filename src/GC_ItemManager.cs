@@ -10,5 +10,6 @@ public static class GC_ItemManager {
 		goZm.transform.parent = GC_GameManager.goZmItemBg.transform;
 		goZm.tag = "ItemZm";
 		goZm.GetComponent<UISprite>().spriteName = strName;
+		GameObject.Find("ZmFileLabelTitle").GetComponent<UILabel>().text = strName;
 	}
 }

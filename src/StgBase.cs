@@ -514,7 +514,6 @@ public abstract class StgBase : MonoBehaviour {
 		GC_ItemManager.setZmItem(strName);
 		GC_GameManager.goBatuButton.SetActive(true);
 		goZmFileLabelTitle = GameObject.Find("ZmFileLabelTitle");
-		goZmFileLabelTitle.GetComponent<UILabel>().text = strName;
 		if (bPersonMenuActive) {
 			setCharaText(strName);
 		} else {
@@ -523,13 +522,14 @@ public abstract class StgBase : MonoBehaviour {
 		}
 	}
 
-	/// <summary>Presents what the open zoom shows; the zoom closes first, as the chapters clear the selection.</summary>
+	/// <summary>Presents what the open zoom shows; the zoom and the file close first, as the chapters clear the selection.</summary>
 	public void onClickUse() {
 		if (!chkTap("UseButton") || !bZmItemSelect) {
 			return;
 		}
 		string strItem = strItemSelectNum;
 		destroyZmItem();
+		resetToFileMenu();
 		if (bItemSelect) {
 			setUseItemCharaAction(strItem, strCharaNumTmp);
 		} else {

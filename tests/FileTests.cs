@@ -93,6 +93,7 @@ public class FileTests {
 		Play.openFile();
 		Play.tap("onClickIcon", strItem);
 		Play.tap("onClickUse");
+		Assert.False(Play.shown("File(Clone)") || Play.shown("GrayScreen(Clone)"));
 		return Play.talk();
 	}
 
@@ -103,7 +104,7 @@ public class FileTests {
 		Assert.Equal(164, present("Stg7", 146, "Item1"));
 		Play.tap("onClickTalk");
 		Assert.Equal(0.8f, Play.power(), 3);
-		reopenFile();
+		Play.openFile();
 		Assert.Equal(0.6f, Play.power(), 3);
 		Play.tap("onClickUse");
 		Assert.Equal(164, Play.talk());
@@ -126,7 +127,10 @@ public class FileTests {
 		Assert.Equal(10, PlayerPrefs.GetInt("HaveItem10"));
 		Assert.Equal("Item10", GameObject.FindGameObjectsWithTag("ItemZm").Single().GetComponent<UISprite>().spriteName);
 		Assert.True(GC_GameManager.goBatuButton.activeSelf);
+		Assert.Equal("Item10", Play.label("ZmFileLabelTitle"));
 		Assert.Single(Play.field<List<string>>("listItem"), "Item10");
+		Play.tap("onClickBatu");
+		Assert.False(Play.shown("ZmItemBg"));
 
 		Play.start("Stg4", 132);
 		Play.tap("onClickTalk");
