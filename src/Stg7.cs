@@ -155,11 +155,13 @@ public class Stg7 : StgBase {
 				bSecondTeiji = true;
 				bThirdTeiji = true;
 				bFourTeiji = true;
+				bFiveTeiji = iTalkSaveLastNum >= 513;
 				return;
 			}
 			if (iTalkSaveLastNum > 260) {
 				bFirstTeiji = true;
 				bSecondTeiji = true;
+				bThirdTeiji = iTalkSaveLastNum >= 370;
 				return;
 			}
 			if (iTalkSaveLastNum > 158) {
@@ -1172,7 +1174,7 @@ public class Stg7 : StgBase {
 		startFadeIn();
 		goSceneFadeIn.GetComponent<TweenAlpha>().duration = 3f;
 		yield return new WaitForSeconds(fTime);
-		setBottomObj("MabutaWidget");
+		setMiddleObj("MabutaWidget");
 		Destroy(goBgSaiban);
 		goBgSaiban = null;
 		GC_GameManager.goSepiaMask.SetActive(false);
@@ -1292,7 +1294,7 @@ public class Stg7 : StgBase {
 			return;
 		}
 		if (bFirstFileMenuSaiban) {
-			if (0.05f >= fPower) {
+			if (0.2f >= fPower) {
 				GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount -= fPower;
 			} else {
 				GC_GameManager.goPowerGauge.GetComponent<UISprite>().fillAmount -= 0.2f;

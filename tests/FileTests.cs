@@ -90,6 +90,10 @@ public class FileTests {
 	static int present(string strStg, int iSave, string strItem) {
 		Play.start(strStg, iSave);
 		Play.tap("onClickTalk");
+		return present(strItem);
+	}
+
+	static int present(string strItem) {
 		Play.openFile();
 		Play.tap("onClickIcon", strItem);
 		Play.tap("onClickUse");
@@ -101,6 +105,15 @@ public class FileTests {
 	public void presentingMovesStg7ThroughItsStages() {
 		Assert.Equal(184, present("Stg7", 146, "Item19"));
 		Assert.Equal(513, present("Stg7", 469, "Item18"));
+		// A resume after the third or fifth stage is solved goes on to the next stage.
+		Play.start("Stg7", 407);
+		Play.taps(5);
+		Assert.Equal(395, present("Item13"));
+		Play.start("Stg7", 513);
+		Play.tap("onClickTalk");
+		Play.tap("onClickAnswer", "2");
+		Play.tap("onClickTalk");
+		Assert.Equal(589, present("Item18"));
 		Assert.Equal(164, present("Stg7", 146, "Item1"));
 		Play.tap("onClickTalk");
 		Assert.Equal(0.8f, Play.power(), 3);
