@@ -172,7 +172,7 @@ public class Stg4 : StgBase
 			// "ItemN" is saved under the key "N" with the value N. int.Parse throws if the suffix
 			// is not a number.
 			strItemNumReplace = strItemName.Replace ("Item", string.Empty);
-			PPManager.instance.setPPHaveItem (strItemNumReplace.ToString (),int.Parse (strItemNumReplace));
+			PPManager.instance.setPPHaveItem (strItemNumReplace,int.Parse (strItemNumReplace));
 			strItemNumReplace = null;
 			
 			setGrayScreen();
@@ -469,7 +469,7 @@ public class Stg4 : StgBase
 		// strArrArg[0] is the number of the talk that just ended. Some ends start a transition
 		// instead of idling, and each branch returns so nothing else runs after the coroutine is
 		// queued.
-		if (strArrArg[0].ToString () == "246") {
+		if (strArrArg[0] == "246") {
 			// The background is looked up by its clone name when this field holds no reference.
 			if (goBgSaiban == null) {
 				goBgSaiban = GameObject.Find("Bg12(Clone)");
@@ -477,23 +477,23 @@ public class Stg4 : StgBase
 			resetBg();
 			StartCoroutine("scFadePackToTalk",2.8f);
 			return;
-		} else if (strArrArg[0].ToString () == "384" ||
-		           strArrArg[0].ToString () == "388" ||
-		           strArrArg[0].ToString () == "392") {
+		} else if (strArrArg[0] == "384" ||
+		           strArrArg[0] == "388" ||
+		           strArrArg[0] == "392") {
 			// The endings of talks 384, 388 and 392 all converge on talk 397. The 0.01 s wait
 			// starts it after the current end-of-talk handling returns.
 			StartCoroutine("scClowTalkStart",0.01f);
 			return;
-		} else if (strArrArg[0].ToString () == "403") {
+		} else if (strArrArg[0] == "403") {
 			StartCoroutine("scClowTalkStart2",0.01f);
 			return;
-		} else if (strArrArg[0].ToString () == "432") {
+		} else if (strArrArg[0] == "432") {
 			StartCoroutine("scFadePackToTalk2",2.8f);
 			return;
-		} else if (strArrArg[0].ToString () == "459") {
+		} else if (strArrArg[0] == "459") {
 			StartCoroutine("scFadePackToTalk3",2.8f);
 			return;
-		} else if (strArrArg[0].ToString () == "461") {
+		} else if (strArrArg[0] == "461") {
 			StartCoroutine("scFadePackToTalk4",2.8f);
 			return;
 		}				
@@ -583,7 +583,7 @@ public class Stg4 : StgBase
 		Destroy (goQuestionMenu);
 		goQuestionMenu = null;
 		
-		switch (strArrArg[0].ToString ()) {
+		switch (strArrArg[0]) {
 		
 		case "1":
 			if (strQuestionName == "-案发当时，我-") {

@@ -235,7 +235,7 @@ public class Stg7 : StgBase {
 			strItemNumReplace = strItemName.Replace("Item", string.Empty);
 			// The number comes from the name, for example "Item12" gives "12" and then 12. A name
 			// that is not "Item" followed by digits makes int.Parse throw FormatException.
-			PPManager.instance.setPPHaveItem(strItemNumReplace.ToString(), int.Parse(strItemNumReplace));
+			PPManager.instance.setPPHaveItem(strItemNumReplace, int.Parse(strItemNumReplace));
 			strItemNumReplace = null;
 			setGrayScreen();
 			startGrayScreen();
@@ -637,7 +637,7 @@ public class Stg7 : StgBase {
 		Destroy(goQuestionMenu);
 		goQuestionMenu = null;
 
-		switch (strArrArg[0].ToString()) {
+		switch (strArrArg[0]) {
 		case "1":
 			if (strQuestionName == "-红桃女王被白兔-") {
 				fDownPower = -0.2f;
