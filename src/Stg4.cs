@@ -281,8 +281,7 @@ public class Stg4 : StgBase
 	
 	protected override void setPlace ()
 	{
-		int iBg = iNowBg;
-        switch (iBg)
+        switch (iNowBg)
         {
         case 12:
         setBottomObj("Bg_still/Bg12", ref goBgSaiban);
@@ -298,8 +297,7 @@ public class Stg4 : StgBase
 	
 	protected override void setPlace (int iNowBg)//used for reload
 	{
-        int iBg = iNowBg;
-        switch (iBg)
+        switch (iNowBg)
         {
         case 12:
             setBottomObj("Bg_still/Bg12", ref goBgSaiban);
@@ -668,10 +666,7 @@ public class Stg4 : StgBase
 		PPManager.instance.setPPBg(iNowBg);
 
 		float fRestPower = GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount;
-		float f = fRestPower;
-		double d = f;
-		double dRound = Math.Round(d,2);
-		fRestPower = (float)dRound; 	
+		fRestPower = (float)Math.Round(fRestPower,2);
 		PPManager.instance.setPPPower(fRestPower);
 			break;
 		}
