@@ -264,8 +264,8 @@ public class Stg4 : StgBase
 		if (goCharaBoxSelect != null) {
 			goCharaBoxSelect.GetComponent<UISprite> ().enabled = false;
 			
-			GameObject goItemIcon = GameObject.Find (strCharaSelectNum + "icon(Clone)");
-			goItemIcon.GetComponent<BoxCollider> ().enabled = true;
+			GameObject goCharaIcon = GameObject.Find (strCharaSelectNum + "icon(Clone)");
+			goCharaIcon.GetComponent<BoxCollider> ().enabled = true;
 		}
 			
 		iClickCount = 1;
