@@ -233,7 +233,7 @@ public class Stg4 : StgBase
 		if (bFileMenuActive) {
 			resetFileButtonColor();
 			GC_GameManager.goMask.GetComponent<BoxCollider>().enabled = true;
-			// Reopening the file menu restores the mask's input blocking and depth 79.
+			// Back in the open file menu, the mask blocks input again at depth 79.
 			GC_GameManager.goMask.GetComponent<UISprite>().depth = 79;
 		}
 		

@@ -1362,8 +1362,8 @@ public class Stg7 : StgBase {
 		GC_GameManager.C_TalkObj.goParrent.SetActive(false);
 
 		if (strArrArg[0] == "42") {
-			// goBgSaiban is found again by name in case the reference was lost, because resetBg
-			// and scFadePackToTalk both use it.
+			// goBgSaiban is found again by name in case the reference was lost, because
+			// scFadePackToTalk switches its layers on.
 			if (goBgSaiban == null) {
 				goBgSaiban = GameObject.Find("Bg12(Clone)");
 			}
@@ -1416,8 +1416,7 @@ public class Stg7 : StgBase {
 		if (strCharaNumTmp == null && strFileNum != null) {
 			strCharaNumTmp = strFileNum;
 		}
-		// The mask's depth is reset to 69's neighbour 64 after each talk, under the character and
-		// file layers.
+		// The mask goes back to depth 64 after each talk, under the character and file layers.
 		GC_GameManager.goMask.GetComponent<UISprite>().depth = 64;
 
 		// A character is spawned when a name is set and none is shown, and removed when the name
