@@ -326,8 +326,7 @@ public abstract class StgBase : MonoBehaviour {
 	//------------------------------------- 画面 -------------------------------------------------
 
 	protected void setBottomObj(string strPath) {
-		GameObject go = null;
-		setBottomObj(strPath, ref go);
+		setObj(strPath, "Bottom");
 	}
 
 	protected void setBottomObj(string strPath, ref GameObject go) {
@@ -335,8 +334,7 @@ public abstract class StgBase : MonoBehaviour {
 	}
 
 	protected void setMiddleObj(string strPath) {
-		GameObject go = null;
-		setMiddleObj(strPath, ref go);
+		setObj(strPath, "Middle");
 	}
 
 	protected void setMiddleObj(string strPath, ref GameObject go) {
